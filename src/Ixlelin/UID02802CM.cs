@@ -220,6 +220,9 @@ namespace Ixlelin.UserPanel {
             break;
           }
         case "CANCEL": {
+            if (_Entity.VQT_DMI != "") {
+              objCondition.Equals("VQT_DMI", _Entity.VQT_DMI);
+            }
             objRetrieveEntity.OrderBy("VQT_DMI", bolSortAsc);
             break;
           }
