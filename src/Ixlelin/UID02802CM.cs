@@ -112,7 +112,7 @@ namespace Ixlelin.UserPanel {
 
       QueryRows objQueryRows = new QueryRows(Trans);
       objQueryRows.CommandText = objCommand.SQLStatement;
-      objQueryRows.Top = 10;
+      objQueryRows.Top = objStatement.Restrict;
       objQueryRows.Open();
 
       Wxf _Wxf = new Wxf();

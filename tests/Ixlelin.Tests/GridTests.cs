@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using System.Web;
 using Ixlelin.Framework;
+using Ixlelin.Framework.Business;
 using Xunit;
 
 namespace Ixlelin.Tests {
@@ -72,6 +73,12 @@ namespace Ixlelin.Tests {
       Assert.Equal("UID02802C000003", Field(strHtml, "Txt_VQTMITM_VQT_DMI"));
       Assert.Equal(1, Rows(strHtml));
       Assert.Contains("<td>Item 2</td>", strHtml);
+
+      strHtml = Fire("DEMO", "RETRIEVE:LOOKUP", "VIEW", "UID02802C000001", "&Txt_Quick_Lookup=Item+2");
+      Assert.Equal("", new VContexts(Field(strHtml, "ZZPanels"))["UID02802C|column"]);
+      strHtml = Fire("DEMO", "RETRIEVE:ACTIVETAB", "VIEW", "UID02802C000002", Panels(Field(strHtml, "ZZPanels")));
+      Assert.Equal("Item 2", Field(strHtml, "Txt_Quick_Lookup"));
+      Assert.Equal(3, Rows(strHtml));
     }
 
     [Fact]
@@ -81,6 +88,8 @@ namespace Ixlelin.Tests {
       Assert.Equal("UID02802C000002 " + ZZGeneral.Base64Encoder("VQT_DMI=UID02802C000002"), Host.Search("ADMIN", 10, "VQTMITM.MITEM_NAME01", "Item 2", "", "x"));
       Assert.Equal(3, Host.Search("ADMIN", 10, "", "", "VQTMITM.MITEM_NAME02", "Note").Split(';').Length);
       Assert.Equal(2, Host.Search("ADMIN", 1, "", "", "", "").Split(';').Length);
+      AddItems(10, intFrom: 4);
+      Assert.Equal(13, Host.Search("ADMIN", 15, "", "", "", "").Split(';').Length);
       Assert.Equal("NotAccessRight", Host.Search("NOBODY", 10, "", "", "", ""));
     }
 

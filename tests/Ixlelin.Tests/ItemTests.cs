@@ -46,6 +46,11 @@ namespace Ixlelin.Tests {
 
       AddItems(1, intFrom: 3);
       Assert.Equal(new[] { "Item key already exists UID02802C000003" }, Messages(Fire("DEMO", "SAVE", "VIEW", "", strSave)));
+
+      Host.Sql("ALTER TABLE ZZHDKEY RENAME TO ZZHDKEY_GONE");
+      strHtml = Fire("DEMO", "SAVE", "VIEW", "", strSave);
+      Assert.Equal(new[] { "Quotation misc items ran into an error (see the log)" }, Messages(strHtml));
+      Assert.Equal("ADDNEW", Field(strHtml, "ZZVIEW_STATUS_CODE"));
     }
 
     [Fact]

@@ -13,7 +13,7 @@ namespace Ixlelin.Tests {
       Assert.Contains("<th>Amount *</th>", strHtml);
       Assert.Contains(">New</button>", strHtml);
       Assert.Contains("name=\"Txt_Quick_Lookup\"", strHtml);
-      Assert.Contains(">Misc items</button>", strHtml);
+      Assert.Contains("ZZFire('RETRIEVE:ACTIVETAB','VIEW','tab_UID02802C')\">Misc items</button>", strHtml);
       Assert.Contains("<td>UID02802C000002</td>", strHtml);
       Assert.Equal("UID02802C000001", Field(strHtml, "Txt_VQTMITM_VQT_DMI"));
       Assert.Equal("1.00", Field(strHtml, "Txt_VQTMITM_MITEM_AMT"));

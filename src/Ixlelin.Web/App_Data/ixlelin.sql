@@ -50,7 +50,8 @@ INSERT INTO ZZCAPTION VALUES ('UID02802C', 'lbl_UID02802C', 'Quotation misc item
   ('UID02802C', 'DataNotFd', 'not found'), ('UID02802C', 'DataEOF', 'is past the last record'), ('UID02802C', 'DataBOF', 'is before the first record'),
   ('UID02802C', 'DataBlank', 'has no records'), ('UID02802C', 'NotAccessRight', 'you have no right to open this screen'),
   ('UID02802C', 'NotAddnewRight', 'you have no right to add'), ('UID02802C', 'NotUpdateRight', 'you have no right to change'),
-  ('UID02802C', 'NotDeleteRight', 'you have no right to delete'), ('UID02802C', 'btn_NEW', 'New'), ('UID02802C', 'btn_EDIT', 'Edit'),
+  ('UID02802C', 'NotDeleteRight', 'you have no right to delete'), ('UID02802C', 'SysError', 'ran into an error (see the log)'),
+  ('UID02802C', 'btn_NEW', 'New'), ('UID02802C', 'btn_EDIT', 'Edit'),
   ('UID02802C', 'btn_SAVE', 'Save'), ('UID02802C', 'btn_CANCEL', 'Cancel'), ('UID02802C', 'btn_DELETE', 'Delete'),
   ('UID02802C', 'btn_FIRST', 'First'), ('UID02802C', 'btn_PREV', 'Prev'), ('UID02802C', 'btn_NEXT', 'Next'), ('UID02802C', 'btn_LAST', 'Last'),
   ('UID02802C', 'btn_LOOKUP', 'Lookup'), ('UID02802C', 'btn_PREV_PAGE', 'Previous page'), ('UID02802C', 'btn_NEXT_PAGE', 'Next page');

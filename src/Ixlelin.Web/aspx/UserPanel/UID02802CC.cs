@@ -72,7 +72,7 @@ namespace Ixlelin.UserPanel
 			_XEventArgs.Data["LOOKUP_DATA"] = _UID02802CV.ZZLookup ;
 			_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "VQT_DMI" ;
 			_UID02802CV.ZZPanels["UID02802C", "lookup"] = _UID02802CV.ZZLookup ;
-			_UID02802CV.ZZPanels["UID02802C", "column"] = _UID02802CV.ZZLookup ;
+			_UID02802CV.ZZPanels["UID02802C", "column"] = _UID02802CV.ZZWebOption ;
 			} // end of if _UID02802CV.ZZWebOption != ""
 		}
 		else if(cDefined_Code == "PICKUP")
@@ -266,6 +266,7 @@ namespace Ixlelin.UserPanel
 			}
 			catch(Exception ex)
 			{
+				_UID02802CV.Exceptions.Add(new LogisticException("UID02802C", "SysError", "")) ;
 				ZZTrace.Error(ZFILE_NAME, ex) ;
 				try
 				{

@@ -64,7 +64,7 @@ namespace Ixlelin.Framework.UI {
 
       objTextWriter.Write("<div class=\"tabs\">");
       foreach (VContexts objTab in _Panels.Tabs) {
-        objTextWriter.Write(Button(objCaptions.Caption(UID_CODE, objTab["LABEL_ID"]), "RETRIEVE:ACTIVETAB", "VIEW"));
+        objTextWriter.Write(Button(objCaptions.Caption(UID_CODE, objTab["LABEL_ID"]), "RETRIEVE:ACTIVETAB", "VIEW", objTab["LABEL_ID"]));
       }
       objTextWriter.Write("</div><div class=\"toolbar\">");
       foreach (VContexts objButton in _Buttons) {
@@ -118,8 +118,8 @@ namespace Ixlelin.Framework.UI {
       return "<input type=\"hidden\" name=\"" + cName + "\" value=\"" + HttpUtility.HtmlAttributeEncode(cValue) + "\" />";
     }
 
-    private string Button(string cCaption, string cEventArgs, string cEventStatus) {
-      return "<button type=\"button\" onclick=\"ZZFire('" + cEventArgs + "','" + cEventStatus + "','')\">" + HttpUtility.HtmlEncode(cCaption) + "</button>";
+    private string Button(string cCaption, string cEventArgs, string cEventStatus, string cEventOpts = "") {
+      return "<button type=\"button\" onclick=\"ZZFire('" + cEventArgs + "','" + cEventStatus + "','" + cEventOpts + "')\">" + HttpUtility.HtmlEncode(cCaption) + "</button>";
     }
   }
 }
