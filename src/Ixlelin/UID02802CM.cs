@@ -499,7 +499,7 @@ namespace Ixlelin.UserPanel {
     //**************************************************************
     //*** Begin_of_UserDefine ***
     //**************************************************************
-    public UID02802CE UserDefine(XEventArgs cMethod, UID02802CE _Entity) {
+    public UID02802CE UserDefine(XEventArgs objEventArgs, UID02802CE _Entity) {
       return _Entity;
     }
     //**************************************************************

@@ -71,7 +71,7 @@ namespace Ixlelin.UserPanel {
 		 private Ixlelin.Framework.UI.WebFloatBox objVQTMITM_MITEM_AMT = new WebFloatBox();
 		 private Ixlelin.Framework.UI.WebTextBox objVQTMITM_MITEM_NAME01 = new WebTextBox();
 		 private Ixlelin.Framework.UI.WebTextBox objVQTMITM_MITEM_NAME02 = new WebTextBox();
-		 private System.Collections.Generic.List<Ixlelin.Framework.Business.AComponent> _ZZCDFElect = new System.Collections.Generic.List<AComponent>();
+		 private System.Collections.Generic.List<Ixlelin.Framework.Business.AComponent> _ZZCDFComponents = new System.Collections.Generic.List<AComponent>();
 		 //
 		 private Ixlelin.Framework.UI.WebCaption objVQTMITM_USECURITY_CODE1 = new WebCaption();
 		 private Ixlelin.Framework.UI.WebCaption objVQTMITM_USECURITY_CODE2 = new WebCaption();
@@ -239,7 +239,7 @@ namespace Ixlelin.UserPanel {
 			_Captions.DbName = DbName;
 			//
 			_DocsPermission.Trans = Trans;
-			// TAB Decade.
+			// Tabs.
 			dbTab oWebTab = new dbTab();
 			oWebTab.UID_CODE = this.UID_CODE;
 			oWebTab.Trans = Trans;
@@ -405,7 +405,7 @@ namespace Ixlelin.UserPanel {
 			   oWebCom.NEW_CELL = true;
 			   oWebCom.LINE_REVEAL = false;
 			   //
-			   _ZZCDFElect.Add(oWebCom);
+			   _ZZCDFComponents.Add(oWebCom);
 			   oXForm.AddObject(oWebCom);
 			}
 			//
@@ -561,17 +561,17 @@ namespace Ixlelin.UserPanel {
 			if (_WebCellsPanel.USQL_CODE != "") {
 			   _WebCellsPanel.AddSimpleWhereClause("VQTMITM", "VQT_NO", this.objWebPanels["UID02802A", "XVQT_NO"]);
 			   if (_WebOption.Text != "" && _WebLookup.Text != "") {
-				  string xx = "";
-				  xx += ";VQTMITM." + "VQT_NO";
-				  xx += ";VQTMITM." + "VQT_DMI";
-				  xx += ";VQTMITM." + "MITEM_NAME01";
-				  xx += ";VQTMITM." + "MITEM_NAME02";
+				  string _fldLookup = "";
+				  _fldLookup += ";VQTMITM." + "VQT_NO";
+				  _fldLookup += ";VQTMITM." + "VQT_DMI";
+				  _fldLookup += ";VQTMITM." + "MITEM_NAME01";
+				  _fldLookup += ";VQTMITM." + "MITEM_NAME02";
 				  ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text);
 				  if (_WebOption.Text.IndexOf(";") >= 0) {
 					 _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", _WebOption.Text, _WebLookup.Text);
 
 				  } else if (_WebOption.Text == "ZZLOOKUP_ANY_COLUMN") {
-					 _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", xx, _WebLookup.Text);
+					 _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", _fldLookup, _WebLookup.Text);
 
 				  } else {
 					 _WebCellsPanel.AddXWhereClause("", _WebOption.Text, _WebLookup.Text);
