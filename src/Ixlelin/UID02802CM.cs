@@ -15,7 +15,6 @@ namespace Ixlelin.UserPanel {
     private const string ZFILE_NAME = "UID02802CM";
     private const String IXLELIN_EDITION = "MIN";
     private CriteriaRetrieve objRetrieveEntity;
-    private List<EntityObject> objEntityContainer;
     private Condition objCondition;
     private ZZDefault objDefault = new ZZDefault();
     private ZZDataPermission _DataPermission = new ZZDataPermission();

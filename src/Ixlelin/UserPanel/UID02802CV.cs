@@ -278,10 +278,6 @@ namespace Ixlelin.UserPanel {
 			_WebLookup.XWebOption = _WebOption;
 			oWindow.AddLookUp(_WebLookup);
 			//--
-			XOption oXOption = new XOption();
-			oXOption.UID_CODE = this.UID_CODE;
-			oXOption.Trans = Trans;
-			//
 			XDepend oXDepend = new XDepend();
 			oXDepend.UID_CODE = this.UID_CODE;
 			oXDepend.Trans = Trans;
@@ -482,7 +478,6 @@ namespace Ixlelin.UserPanel {
 			objVQTMITM_XUID_CODE.Text = "UID02802C";
 			oXForm.AuthObject( this.objVQTMITM_XUID_CODE );
 			// -------
-			string lbl_XUID_CODE = _Captions.Caption(this.UID_CODE, "lbl_XUID_CODE");
 			//
 			oXDepend.Process();
 			oXForm.AddXDepend(oXDepend.Depends);

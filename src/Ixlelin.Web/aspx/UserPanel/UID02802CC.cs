@@ -289,7 +289,6 @@ namespace Ixlelin.UserPanel
 		{
 			_UID02802CV.OnInit(objHttpContext) ;
 			DbName = _UID02802CV.DbName ;
-			DbName = _UID02802CV.DbName ;
 			ZZEventArgs = _UID02802CV.ZZEventArgs ;
 			ZZVIEW_STATUS_CODE = _UID02802CV.ZZVIEW_STATUS_CODE ;
 			_UID02802CM.ZZLOGON_ID = _UID02802CV.ZZLOGON_ID ;

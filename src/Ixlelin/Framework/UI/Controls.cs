@@ -80,11 +80,6 @@ namespace Ixlelin.Framework.UI {
     }
   }
 
-  public class XOption {
-    public string UID_CODE = "";
-    public StreamContext Trans;
-  }
-
   public class WebLookup {
     public string Text = "";
     public string UGET_CODE = "";
